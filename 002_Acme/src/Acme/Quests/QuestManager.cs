@@ -71,9 +71,6 @@ namespace Acme.Quests
 				// again on each progress event.
 				if (IsComplete(quest))
 				{
-					// Stops statistic listening for the completed quest's keys; other quests
-					// sharing a key lose it too.
-					foreach (var condition in quest.Conditions) _statistic.Unlisten(condition.Key);
 					uids.Add(quest.Uid);
 				}
 			}

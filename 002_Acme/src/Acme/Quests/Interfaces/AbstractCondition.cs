@@ -1,6 +1,5 @@
 using UnityEngine;
 using JetBrains.Annotations;
-using Sirenix.OdinInspector;
 
 namespace Acme.Quests.Interfaces
 {

@@ -1,0 +1,11 @@
+namespace Acme.Quests.Interfaces
+{
+	public interface ICondition
+	{
+		void Initialize();
+		void Destroy();
+
+		bool IsActual();
+		bool IsComplete();
+	}
+}
