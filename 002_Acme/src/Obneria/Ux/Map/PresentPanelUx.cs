@@ -1,4 +1,4 @@
-using Acme.Advertising.Enums;
+using Advertising.Enums;
 using UniRx;
 using Extra.Acme.Gui.Controllers;
 using Extra.Acme.Gui.Interfaces;
@@ -76,7 +76,7 @@ namespace Obneria.Ux.Map
             _timerWaitForVideo = 150;
         }
 
-        private void OnEndShowVideo(AdvertiseResult result)
+        private void OnEndShowVideo(Result result)
         {
             // A negative value means the result was already handled. This keeps the prize from
             // being revealed twice.
@@ -137,7 +137,7 @@ namespace Obneria.Ux.Map
                 _timerWaitForVideo--;
                 if (_timerWaitForVideo == 0)
                 {
-                    OnEndShowVideo(AdvertiseResult.Fail);
+                    OnEndShowVideo(Result.Fail);
                 }
             }
 
