@@ -51,11 +51,11 @@ namespace Android
         public void preload() => _loaded = !AdProxy.Offline;
         public bool isReady() => _loaded;
 
-        /// <summary>Reports COMPLETED when loaded, else NO_INTERNET or NO_FILL, on the next frame.</summary>
+        /// <summary>Reports NO_INTERNET while offline, else COMPLETED when loaded or NO_FILL, on the next frame.</summary>
         public void show()
         {
             AdProxy.Log("show " + _kind);
-            var state = _loaded ? "COMPLETED" : AdProxy.Offline ? "NO_INTERNET" : "NO_FILL";
+            var state = AdProxy.Offline ? "NO_INTERNET" : _loaded ? "COMPLETED" : "NO_FILL";
             void Send()
             {
                 Host.Updating -= Send;
