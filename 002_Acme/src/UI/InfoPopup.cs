@@ -2,7 +2,7 @@ using System;
 using Extra.Acme.Gui.Interfaces;
 using Plugins.Extensions.NGUI.Scripts.UI;
 using UnityEngine;
-using Obneria.Ui.Components;
+using Widgets.Buttons;
 
 namespace UI
 {
@@ -12,8 +12,8 @@ namespace UI
     /// </summary>
     public class InfoPopup : Prefab
     {
-        [SerializeField] private PushButton onYes;
-        [SerializeField] private PushButton onNo;
+        [SerializeField] private SimpleButton onYes;
+        [SerializeField] private SimpleButton onNo;
 
         [SerializeField] private UILabel title;
         [SerializeField] private UILabel yesButton;

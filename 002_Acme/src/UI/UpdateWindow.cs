@@ -1,7 +1,7 @@
 using System;
 using Extra.Acme.Gui.Interfaces;
 using Plugins.Extensions.NGUI.Scripts.UI;
-using Obneria.Ui.Components;
+using Widgets.Buttons;
 using UnityEngine;
 
 namespace UI
@@ -12,8 +12,8 @@ namespace UI
     /// </summary>
     public class UpdateWindow : Prefab
     {
-        [SerializeField] private Button _update;
-        [SerializeField] private Button _close;
+        [SerializeField] private SimpleButton _update;
+        [SerializeField] private SimpleButton _close;
         
         [SerializeField] private UILabel _title;
         [SerializeField] private UILabel _description;
