@@ -141,14 +141,25 @@ namespace UnityEngine.Serialization
 
 namespace UnityEngine.Events
 {
-    /// <summary>Listeners added here stand for the persistent ones set in the inspector.</summary>
+    /// <summary>
+    /// Listeners added here stand for the persistent calls set in the inspector: a method of an
+    /// object, with a constant argument where the inspector gives one.
+    /// </summary>
     [Serializable]
     public class UnityEvent
     {
-        internal List<Action> Listeners = new List<Action>();
-        public void AddListener(Action call) => Listeners.Add(call);
-        public void RemoveListener(Action call) => Listeners.Remove(call);
+        internal List<(Delegate Call, object[] Args)> Listeners = new List<(Delegate, object[])>();
+        public void AddListener(Action call) => Listeners.Add((call, Array.Empty<object>()));
+        public void AddListener<T>(Action<T> call, T argument) => Listeners.Add((call, new object[] { argument }));
+        public void RemoveListener(Action call) => Listeners.RemoveAll(l => Equals(l.Call, call));
         public void RemoveAllListeners() => Listeners.Clear();
-        public void Invoke() { foreach (var call in Listeners.ToList()) call(); }
+        public void Invoke()
+        {
+            foreach (var (call, args) in Listeners.ToList())
+            {
+                try { call.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
     }
 }

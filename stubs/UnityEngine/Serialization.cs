@@ -159,9 +159,9 @@ namespace UnityEngine
                     return newList;
                 case UnityEvent unityEvent:
                     var newEvent = (UnityEvent) Activator.CreateInstance(value.GetType());
-                    newEvent.Listeners = unityEvent.Listeners.Select(call => map.TryGetValue(call.Target ?? "", out var target)
-                        ? (Action) Delegate.CreateDelegate(typeof(Action), target, call.Method)
-                        : call).ToList();
+                    newEvent.Listeners = unityEvent.Listeners.Select(l => map.TryGetValue(l.Call.Target ?? "", out var target)
+                        ? (Delegate.CreateDelegate(l.Call.GetType(), target, l.Call.Method), l.Args)
+                        : l).ToList();
                     return newEvent;
             }
             var type = value.GetType();
