@@ -1,0 +1,10 @@
+namespace Obneria.Gameplay.Levels
+{
+    public enum LevelStates
+    {
+        Close,
+        ReadyToPlay,
+        Current,
+        Completed
+    }
+}

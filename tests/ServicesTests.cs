@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Acme.DataService;
+using Acme.DataService.Interfaces;
+using Acme.Localization.Controllers;
+using Acme.Statistics;
+using Obneria.Gameplay;
+using Obneria.Gameplay.Levels;
+using Obneria.Settings;
+using Plugins.Extensions.Zenject.Source.Main;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public partial class ServicesTests : Scene
+    {
+        private static DiContainer Container()
+        {
+            var container = new DiContainer();
+            container.Bind<IDataService, PrefsDataService>();
+            container.BindInstance(Resources.Load<LevelsMap>("LevelsMap"));
+            return container;
+        }
+
+        private static LevelsController Levels() => Container().Resolve<LevelsController>();
+
+        /// <summary>Seconds left of a paid paywall's wait, as the map reckons them.</summary>
+        private static long TimeLeft(LevelsController levels, int level)
+            => levels.GetPaywallSettings(level).TimeForReady * 60 - (DateTime.Now.Ticks - levels.GetStartTimePaywall(level)) / TimeSpan.TicksPerSecond;
+
+        [Fact]
+        public void Levels_open_one_after_another_across_the_maps_stairs_and_stay_saved()
+        {
+            var container = Container();
+            var levels = container.Resolve<LevelsController>();
+            Assert.Equal(LevelStates.ReadyToPlay, levels.GetLevelState(0));
+            Assert.Equal(LevelStates.Close, levels.GetLevelState(1));
+
+            for (var i = 0; i < 10; i++) levels.NextLevel(i);
+            Assert.Equal(LevelStates.ReadyToPlay, levels.GetLevelState(10));
+            Assert.Equal(10, levels.GetCurrentLevel());
+            levels.NextLevel(10);
+            levels.NextLevel(11);
+
+            levels = Levels();
+            Assert.Equal(LevelStates.Completed, levels.GetLevelState(11));
+            Assert.Equal(12, levels.GetCurrentLevel());
+            Assert.Equal(9, levels.GetLevelNumber(9));
+            Assert.Equal(10, levels.GetLevelNumber(11));
+            Assert.Equal(11, container.Resolve<StatisticsManager>().GetEntry(StatisticsManager.LevelCompleted).LastValue);
+        }
+
+        [Fact]
+        public void A_paid_paywall_counts_down_and_videos_bring_it_nearer_down_to_nothing()
+        {
+            var levels = Levels();
+            Assert.True(levels.IsLevelPaywall(8));
+            Assert.False(levels.IsLevelPaywall(7));
+            Assert.Equal(30, levels.GetPaywallSettings(8).PriceInSilver.Amount);
+            Assert.Equal(PaywallStates.Close, levels.GetPaywallState(8));
+
+            levels.SetPaywallState(8, PaywallStates.Paid);
+            Assert.Equal(PaywallStates.Paid, Levels().GetPaywallState(8));
+            Assert.Equal(30 * 60, TimeLeft(levels, 8));
+            levels.AddMinusTime(8);
+            Assert.Equal(20 * 60, TimeLeft(levels, 8));
+            levels.AddMinusTime(8);
+            levels.AddMinusTime(8);
+            Assert.Equal(0, TimeLeft(levels, 8));
+
+            levels.SetPaywallState(8, PaywallStates.Ready);
+            Assert.Equal(PaywallStates.Ready, levels.GetPaywallState(8));
+        }
+
+        [Fact]
+        public void The_last_level_opens_nothing_and_a_replay_keeps_the_progress()
+        {
+            var levels = Levels();
+            for (var i = 0; i < 20; i++) levels.NextLevel(i);
+            Assert.Equal(LevelStates.Completed, levels.GetLevelState(19));
+            Assert.Equal(LevelStates.Close, levels.GetLevelState(20));
+            Assert.Equal(18, levels.GetLevelNumber(19));
+
+            levels.NextLevel(3);
+            Assert.Equal(LevelStates.Completed, levels.GetLevelState(4));
+        }
+
+        [Fact]
+        public void Rooms_are_study_rooms_then_ordinary_ones()
+        {
+            var rooms = ScriptableObject.CreateInstance<RoomsData>();
+            var room = Enumerable.Range(1, 3).Select(i => new GameObject("Room" + i).AddComponent<RoomScene>()).ToArray();
+            Host.Set(rooms, "_studyRooms", new[] { room[0] });
+            Host.Set(rooms, "_ordinaryRooms", new[] { room[1], room[2] });
+
+            Assert.Same(room[0], rooms.GetLevel(0));
+            Assert.True(rooms.IsStudyRoom);
+            Assert.Same(room[2], rooms.GetLevel(2));
+            Assert.False(rooms.IsStudyRoom);
+            Assert.Equal(1, rooms.OrdinaryRoom);
+            Assert.Equal(2, rooms.GetAmountOrdinary());
+            Assert.Equal(2, rooms.GetLastLevel());
+        }
+
+        [Fact]
+        public void Every_text_the_code_asks_for_is_there_and_a_missing_one_gives_its_key()
+        {
+            var localization = Container().Resolve<LocalizationManager>();
+            var keys = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "../../../../002_Acme/src"), "*.cs", SearchOption.AllDirectories)
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Get\(""(\w+)"",\s*""(\w+)""\)|GetByKey\(""([\w.]+)""\)"))
+                .Select(m => m.Groups[3].Success ? m.Groups[3].Value : m.Groups[1].Value + "." + m.Groups[2].Value)
+                .Concat(from room in new[] { 1, 2, 3 } from tip in new[] { 1, 2, 3 } select $"Hint.Room{room}_{tip}")
+                .Distinct().ToList();
+
+            Assert.True(keys.Count >= 31);
+            Assert.All(keys, key => Assert.NotEqual(key, localization.GetByKey(key)));
+            Assert.Equal("Play", localization.Get("Menu", "Play"));
+            Assert.Equal("Hint.Nowhere_1", localization.Get("Hint", "Nowhere_1"));
+        }
+    }
+}
