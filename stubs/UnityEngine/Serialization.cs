@@ -16,6 +16,8 @@ namespace UnityEngine
     {
         private const int MaxDepth = 4;
         private static readonly Dictionary<Type, FieldInfo[]> Cache = new Dictionary<Type, FieldInfo[]>();
+        /// <summary>The blank children made for fields, dropped when the host sets the field.</summary>
+        public static readonly HashSet<GameObject> Blanks = new HashSet<GameObject>();
         [ThreadStatic] private static int _depth;
 
         /// <summary>Public or [SerializeField] instance fields, not [NonSerialized], readonly or delegates.</summary>
@@ -59,6 +61,7 @@ namespace UnityEngine
                 if (owner == null || depth >= MaxDepth) return null;
                 var child = new GameObject(name);
                 child.transform.SetParent(owner.transform);
+                Blanks.Add(child);
                 if (type == typeof(GameObject)) return child;
                 if (type == typeof(Transform)) return child.transform;
                 _depth = depth + 1;

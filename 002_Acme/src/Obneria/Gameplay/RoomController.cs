@@ -13,7 +13,6 @@ using Obneria.Ux;
 using Obneria.Signals;
 using Obneria.Settings;
 using Obneria.Gameplay.Levels;
-using Obneria.Ui.Components;
 using Obneria.Ux.Map;
 using SimpleJSON;
 using UnityEngine;

@@ -24,6 +24,11 @@ namespace Obneria.Ui
         [SerializeField] private GameObject _loading;
         [SerializeField] private SimpleButton _noInet;
 
+        private void Awake()
+        {
+            Reset();
+        }
+
         public void Listen(Action onGetTip, Action onClose, Action onNoInet, Action onPrevious, Action onNext)
         {
             _get.Listen(onGetTip);

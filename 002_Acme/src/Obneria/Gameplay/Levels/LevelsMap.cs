@@ -15,7 +15,10 @@ namespace Obneria.Gameplay.Levels
         [Serializable]
         public class PaywallSettings
         {
-            public string LockLink;
+            /// <summary>
+            /// The map slot that shows the lock.
+            /// </summary>
+            public int LockLink;
             public Valuable PriceInSilver;
             public Valuable PriceInGolden;
             /// <summary>

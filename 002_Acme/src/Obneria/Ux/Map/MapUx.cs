@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Advertising.Enums;
 using Acme.DataService.Interfaces;
-using UniRx;
-using Acme.Gui;
 using Extra.Acme.Gui.Controllers;
 using Extra.Acme.Gui.Interfaces;
 using Extra.Acme.Gui.Signals;

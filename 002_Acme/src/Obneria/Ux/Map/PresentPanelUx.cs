@@ -1,5 +1,4 @@
 using Advertising.Enums;
-using UniRx;
 using Extra.Acme.Gui.Controllers;
 using Extra.Acme.Gui.Interfaces;
 using Extra.Acme.Gui.Signals;
