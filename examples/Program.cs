@@ -24,11 +24,11 @@ while (!quit && !Host.QuitRequested && Console.ReadLine() is { } line)
     Console.WriteLine("> " + line);
     switch (words[0])
     {
-        case "click" when Find(words) is { } target:
-            Host.Click(target);
+        case "click":
+            if (Find(words) is { } clicked) Host.Click(clicked);
             break;
-        case "drag" when Find(words) is { } target && words.Length > 3:
-            Host.Drag(target, new Vector3(Number(words[2]), Number(words[3])));
+        case "drag" when words.Length > 3:
+            if (Find(words) is { } dragged) Host.Drag(dragged, new Vector3(Number(words[2]), Number(words[3])));
             break;
         case "key" when words.Length > 1 && words[1] == "escape":
             Host.Press(KeyCode.Escape);
@@ -71,7 +71,7 @@ static GameObject Find(string[] words)
 
 void Print()
 {
-    foreach (var line in Host.Logs.Skip(logged)) Console.WriteLine("  log: " + line);
+    foreach (var line in Host.Logs.Skip(logged)) Console.WriteLine("  log: " + line.Replace("\n", " "));
     logged = Host.Logs.Count;
     var screens = Host.AllObjects().Where(g => g.activeInHierarchy && g.GetComponent<Prefab>() != null).ToList();
     screens.AddRange(gameRoom.GetComponentsInChildren<RoomScene>().Select(r => r.gameObject));

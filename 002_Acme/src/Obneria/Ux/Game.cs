@@ -7,7 +7,7 @@ namespace Obneria.Ux
 {
     /// <summary>
     /// The in-game window: pause and hints over the room. Coming from the menu no room is loaded
-    /// yet, so it loads the one the menu chose.
+    /// yet, so it loads the one the menu chose. The room shows only while this window is open.
     /// </summary>
     public class Game : UxManager
     {
@@ -26,6 +26,13 @@ namespace Obneria.Ux
         {
             _view.Listen(_transitions.Pause.Fire, _transitions.Tips.Fire);
             if (_roomController.CurrentRoom == null) _roomController.LoadCurrentLevel();
+            _roomController.EnableLevel(true);
+        }
+
+        public override void Unlisten()
+        {
+            base.Unlisten();
+            if (_roomController.CurrentRoom != null) _roomController.EnableLevel(false);
         }
 
         public class Transitions
