@@ -1,8 +1,8 @@
 // The host's part: what the Unity scene would hold. The RoomController with its RoomBackground,
 // the GameRoom, a blank room prefab for each map slot (a RoomScene with background numbers and a
-// door whose event ends the level; the three kinds of room repeat, and in Room2 the door is locked
-// and a button unlocks it), the rooms data, and the start (GameInstaller) that the scene's context
-// runs.
+// door whose event ends the level; the three kinds of room repeat: in Room2 a button unlocks the
+// door, in Room3 dragging the picture away does), the rooms data, and the start (GameInstaller)
+// that the scene's context runs.
 using System.Linq;
 using Extra.Cola.Interfaces;
 using Obneria;
@@ -32,9 +32,17 @@ public static class DemoScene
             var door = Button(room, "door");
             Host.Set(door, "_door", true);
             Host.Get<UnityEvent>(door, "_event").AddListener(room.EndLevel);
-            if (i % 3 != 1) continue;
+            if (i % 3 == 0) continue;
             Host.Set(door, "_locked", true);
-            Host.Get<UnityEvent>(Button(room, "button"), "_event").AddListener<bool>(door.SetLocked, false);
+            if (i % 3 == 1)
+            {
+                Host.Get<UnityEvent>(Button(room, "button"), "_event").AddListener<bool>(door.SetLocked, false);
+                continue;
+            }
+            var picture = new GameObject("picture").AddComponent<FallingObject>();
+            picture.transform.SetParent(room.transform);
+            Host.Set(picture, "_triggerValue", 0.5f);
+            Host.Get<UnityEvent>(picture, "_event").AddListener<bool>(door.SetLocked, false);
         }
 
         var roomsData = ScriptableObject.CreateInstance<RoomsData>();
