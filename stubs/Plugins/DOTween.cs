@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Unset, Linear, InSine, OutSine, InQuad }
 
     public delegate void TweenCallback();
 
@@ -37,7 +37,6 @@ namespace DG.Tweening
             Running.Add(this);
         }
 
-        public bool IsActive() => Running.Contains(this);
         public void Kill() => Running.Remove(this);
 
         public Tween SetEase(AnimationCurve curve)
@@ -52,10 +51,7 @@ namespace DG.Tweening
             {
                 Ease.InSine => t => 1 - Mathf.Cos(t * Mathf.PI / 2),
                 Ease.OutSine => t => Mathf.Sin(t * Mathf.PI / 2),
-                Ease.InOutSine => t => -(Mathf.Cos(Mathf.PI * t) - 1) / 2,
                 Ease.InQuad => t => t * t,
-                Ease.OutQuad => t => 1 - (1 - t) * (1 - t),
-                Ease.InOutQuad => t => t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t),
                 _ => t => t,
             };
             return this;

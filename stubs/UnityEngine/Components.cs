@@ -29,7 +29,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public Material sharedMaterial { get => _materials[0]; set => _materials[0] = value; }
 
         /// <summary>As in Unity, reading material or materials gives this renderer its own copies.</summary>
         public Material[] materials
@@ -76,11 +75,8 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; Host.Log("audio: play " + clip?.name + (loop ? " (loop)" : "") + " at volume " + volume); }
-        public void Stop() => isPlaying = false;
+        public void Play() { Host.Log("audio: play " + clip?.name + (loop ? " (loop)" : "") + " at volume " + volume); }
         public void PlayOneShot(AudioClip oneShot) => Host.Log("audio: play " + oneShot?.name + " at volume " + volume);
     }
 

@@ -13,15 +13,11 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float fixedDeltaTime => deltaTime;
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug
     {
         public static void Log(object message) => Host.Log(message?.ToString());
-        public static void LogWarning(object message) => Host.Log("warning: " + message);
-        public static void LogError(object message) => Host.Log("error: " + message);
     }
 
     public static class Application
@@ -39,7 +35,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
         public static bool GetKeyDown(KeyCode key) => Down.Contains(key);
         public static Vector3 mousePosition { get; set; }
-        public static bool GetMouseButton(int button) => Host.MouseHeld;
     }
 
     /// <summary>In memory; Save writes a JSON file when the host names one in FilePath.</summary>
@@ -62,7 +57,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => _values.ContainsKey(key);
         public static void DeleteKey(string key) => _values.Remove(key);
-        public static void DeleteAll() => _values.Clear();
         public static void SetInt(string key, int value) => _values[key] = value.ToString(CultureInfo.InvariantCulture);
         public static void SetFloat(string key, float value) => _values[key] = value.ToString("R", CultureInfo.InvariantCulture);
         public static void SetString(string key, string value) => _values[key] = value;
@@ -110,7 +104,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
@@ -151,8 +144,6 @@ namespace UnityEngine.Events
         internal List<(Delegate Call, object[] Args)> Listeners = new List<(Delegate, object[])>();
         public void AddListener(Action call) => Listeners.Add((call, Array.Empty<object>()));
         public void AddListener<T>(Action<T> call, T argument) => Listeners.Add((call, new object[] { argument }));
-        public void RemoveListener(Action call) => Listeners.RemoveAll(l => Equals(l.Call, call));
-        public void RemoveAllListeners() => Listeners.Clear();
         public void Invoke()
         {
             foreach (var (call, args) in Listeners.ToList())

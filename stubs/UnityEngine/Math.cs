@@ -19,12 +19,8 @@ namespace UnityEngine
         public static int Min(int a, int b) => Math.Min(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
-        public static int Clamp(int value, int min, int max) => Math.Clamp(value, min, max);
         public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static int RoundToInt(float f) => (int) Math.Round(f);
-        public static int FloorToInt(float f) => (int) Math.Floor(f);
-        public static bool Approximately(float a, float b) => Math.Abs(a - b) < 1e-5f;
     }
 
     public struct Vector2
@@ -63,7 +59,6 @@ namespace UnityEngine
         public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         internal static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);

@@ -55,8 +55,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
             => Cloner.Instantiate(original, parent, true);
 
-        public static T FindObjectOfType<T>() where T : Object
-            => Host.AllObjects().SelectMany(g => g.Components).OfType<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
@@ -109,7 +107,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => Components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => Components.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
@@ -191,8 +188,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public int childCount => Children.Count;
-        public Transform GetChild(int index) => Children[index];
 
         public Transform parent
         {
@@ -247,7 +242,5 @@ namespace UnityEngine
             var direction = worldPosition - position;
             if (direction.sqrMagnitude > 0) rotation = Quaternion.LookRotation(direction);
         }
-
-        public Transform Find(string childName) => Children.FirstOrDefault(c => c.name == childName);
     }
 }
