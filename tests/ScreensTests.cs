@@ -233,9 +233,10 @@ namespace Tests
         {
             OpenMapAt(8);
             Assert.Null(DemoScene.Find("play"));
+            _game.Resolve<MerchantController>().Spend("silver_tooths", 50);
             Click("paySilver");
             Assert.Equal(PaywallStates.Close, Levels.GetPaywallState(8));
-            _game.Resolve<MerchantController>().Give("silver_tooths", 20);
+            _game.Resolve<MerchantController>().Give("silver_tooths", 10);
             Click("paySilver");
             Assert.Equal(0, Teeth);
             Assert.Equal(PaywallStates.Paid, Levels.GetPaywallState(8));
@@ -256,7 +257,7 @@ namespace Tests
             Play(1);
             Click("plus");
             Click("video");
-            Assert.Equal("15", Label("teeth"));
+            Assert.Equal("20", Label("teeth"));
             Click("closeTeeth");
             Assert.Null(DemoScene.Find("video"));
         }
@@ -284,7 +285,7 @@ namespace Tests
             Host.Wait(6);
             Assert.Equal("Take 5", Label("amount"));
             Click("close");
-            Assert.Equal(15, Teeth);
+            Assert.Equal(20, Teeth);
             Assert.Equal(new[] { "MapUi" }, Screens());
         }
 
@@ -295,9 +296,9 @@ namespace Tests
             Assert.Equal("1", Label("achivCount"));
             Click("achiv");
             Click("achiv1");
-            Assert.Equal(10, Teeth);
-            Click("achiv4");
             Assert.Equal(20, Teeth);
+            Click("achiv4");
+            Assert.Equal(30, Teeth);
             Assert.Equal(QuestState.Done, _game.Resolve<QuestManager>().Get("play_2").State);
             Click("slot0");
             Host.Wait(1);
@@ -325,11 +326,11 @@ namespace Tests
             Assert.True(Logged("open url: https://play.google.com/store/apps/details?id=com.onehundred.doors2"));
             Host.Pause(true);
             Host.Pause(false);
-            Assert.Equal(10, Teeth);
+            Assert.Equal(15, Teeth);
             PackageManager.Installed.Add("com.example.doors2");
             Host.Pause(false);
             Host.Pause(false);
-            Assert.Equal(60, Teeth);
+            Assert.Equal(65, Teeth);
             Assert.Null(DemoScene.Find("crossPromoDoors"));
         }
 

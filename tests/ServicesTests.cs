@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using Acme.DataService;
 using Acme.DataService.Interfaces;
 using Acme.Localization.Controllers;
+using Acme.Merchant;
 using Acme.Statistics;
 using Obneria.Gameplay;
 using Obneria.Gameplay.Levels;
@@ -86,6 +87,17 @@ namespace Tests
 
             levels.NextLevel(3);
             Assert.Equal(LevelStates.Completed, levels.GetLevelState(4));
+        }
+
+        [Fact]
+        public void A_level_gives_its_award_on_its_first_completion_only()
+        {
+            var container = Container();
+            var levels = container.Resolve<LevelsController>();
+            levels.NextLevel(0);
+            levels.NextLevel(1);
+            levels.NextLevel(0);
+            Assert.Equal(10, container.Resolve<MerchantController>().Count("silver_tooths"));
         }
 
         [Fact]

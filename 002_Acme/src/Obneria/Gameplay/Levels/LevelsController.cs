@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Acme.DataService.Interfaces;
+using Acme.Merchant;
 using Acme.Statistics;
 
 namespace Obneria.Gameplay.Levels
@@ -28,12 +29,14 @@ namespace Obneria.Gameplay.Levels
         private readonly IDataService _service;
         private readonly StatisticsManager _statistics;
         private readonly LevelsMap _map;
+        private readonly MerchantController _merchant;
 
-        public LevelsController(IDataService service, StatisticsManager statistics, LevelsMap map)
+        public LevelsController(IDataService service, StatisticsManager statistics, LevelsMap map, MerchantController merchant)
         {
             _service = service;
             _statistics = statistics;
             _map = map;
+            _merchant = merchant;
         }
 
         /// <summary>
@@ -59,11 +62,17 @@ namespace Obneria.Gameplay.Levels
 
         /// <summary>
         /// Completes the slot and opens the next one, unless that is open already or past the last
-        /// level (the last map's stairs lead nowhere).
+        /// level (the last map's stairs lead nowhere). The level's award is given on its first
+        /// completion only.
         /// </summary>
         public void NextLevel(int index)
         {
             _statistics.Record(StatisticsManager.LevelCompleted, GetLevelNumber(index) + 1);
+            if (GetLevelState(index) != LevelStates.Completed)
+            {
+                _merchant.Give("silver_tooths", GetAward(index));
+            }
+
             if (index + 1 < _map.Maps.Sum() && GetLevelState(index + 1) == LevelStates.Close)
             {
                 SetLevelState(index + 1, LevelStates.ReadyToPlay);
