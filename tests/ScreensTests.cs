@@ -217,6 +217,22 @@ namespace Tests
         }
 
         [Fact]
+        public void After_a_restart_the_hints_can_be_had_again()
+        {
+            Click("start");
+            Click("hints");
+            Click("get");
+            Click("close");
+            Click("pause");
+            Click("restart");
+            Host.Wait(1);
+            Click("hints");
+            Assert.Equal("Hint 1/4", Label("number"));
+            Click("get");
+            Assert.Equal("Look around the room.", Label("tip"));
+        }
+
+        [Fact]
         public void The_map_walks_to_a_level_shows_its_panel_and_starts_it()
         {
             Play(1);

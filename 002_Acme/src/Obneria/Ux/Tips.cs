@@ -79,6 +79,9 @@ namespace Obneria.Ux
             // the level changes; only the view is reset.
             LoadCurrentTips();
             RefreshLabel();
+            // Nothing stored (each level load clears it): the view starts afresh on the same
+            // level too.
+            if (!PlayerPrefs.HasKey("CurrentTip") || PlayerPrefs.GetInt("CurrentTip") == -1) _view.Reset();
             
             if(_level == _roomController.CurrentRoomIndex) return;
 
