@@ -351,6 +351,29 @@ namespace Tests
         }
 
         [Fact]
+        public void Each_promo_window_pays_its_install_once_and_returns_to_the_map()
+        {
+            Click("start");
+            foreach (var (window, package) in new[] { ("CrossPromoDoorsUi", "com.example.doors2"), ("CrossPromoUI", "mahjong.quest.puzzles") })
+            {
+                for (var i = 0; i < 5; i++)
+                {
+                    Rooms.CompleteLevel(true);
+                    Host.Wait(0.6f);
+                }
+                Assert.Equal(new[] { window }, Screens());
+                var teeth = Teeth;
+                PackageManager.Installed.Add(package);
+                Host.Pause(true);
+                Host.Pause(false);
+                Assert.Equal(new[] { "MapUi" }, Screens());
+                Host.Pause(true);
+                Host.Pause(false);
+                Assert.Equal(teeth + 50, Teeth);
+            }
+        }
+
+        [Fact]
         public void The_levels_window_lists_the_open_levels_and_plays_one()
         {
             Levels.NextLevel(0);

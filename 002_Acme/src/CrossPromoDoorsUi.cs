@@ -44,7 +44,6 @@ public class CrossPromoDoorsUi : Prefab
     {
         if(!state)
         {
-            // Grants the reward every time the check passes on resume, not only once.
             if(_check.Invoke())
             {
                 _getReward.Invoke();

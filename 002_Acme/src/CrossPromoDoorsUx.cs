@@ -56,9 +56,10 @@ public class CrossPromoDoorsUx : UxManager
 
     public void GetReward()
     {
-        // Fixed reward of 50 silver_tooths per call; repeated resumes after install call this
-        // again.
+        // Fixed reward of 50 silver_tooths, then back to the map, so a later resume gives nothing
+        // more.
         _merchantController.Give("silver_tooths", 50);
+        _transitions.Map.Fire();
     }
 
     public class Transitions

@@ -44,7 +44,7 @@ public class CrossPromoManager
             return false;
         }
 
-        // Stores the install so the reward check passes on every later resume.
+        // Stores the install so later checks pass without querying Android.
         _data.SetBool("CPInstall", true);
         Debug.Log("CrossPromo " + launchIntent.ToString());
         return true;

@@ -47,7 +47,7 @@ public class CrossPromoManagerDoors2
             return false;
         }
 
-        // Persisting true here makes the reward check pass on every later resume.
+        // Persisting true here makes later checks pass without the Android query.
         _data.SetBool("CPDoorsInstall", true);
         Debug.Log("CrossPromo " + launchIntent.ToString());
         return true;

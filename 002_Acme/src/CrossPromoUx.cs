@@ -51,8 +51,9 @@ public class CrossPromoUx : UxManager
 
     public void GetReward()
     {
-        // Grants 50 silver_tooths each time the check passes.
+        // Grants 50 silver_tooths once: the window then returns to the map.
         _merchantController.Give("silver_tooths", 50);
+        _transitions.Map.Fire();
     }
 
     public class Transitions
