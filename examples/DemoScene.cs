@@ -16,8 +16,9 @@ using UnityEngine.Events;
 
 public static class DemoScene
 {
-    public static DiContainer Start(int studyRooms = 1, int ordinaryRooms = 19)
+    public static DiContainer Start()
     {
+        const int studyRooms = 1, ordinaryRooms = 19;
         var roomController = new GameObject("RoomController").AddComponent<RoomController>();
         new GameObject("RoomBackground").AddComponent<RoomBackground>().transform.SetParent(roomController.transform);
         var prefabs = new GameObject("Prefabs");

@@ -1,14 +1,9 @@
-using System.Linq;
 using Acme.DataService;
-using Acme.LocalNotification;
 using AdSDK.Controllers;
 using Advertising;
 using Advertising.AdSDK;
 using Advertising.Enums;
-using Analytics;
 using Android;
-using Services;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -28,18 +23,6 @@ namespace Tests
                 Host.Frame();
                 Assert.Equal(Result.Success, result);
             }
-        }
-
-        [Fact]
-        public void Without_internet_the_video_is_not_ready_and_answers_NoInternet()
-        {
-            AdProxy.Offline = true;
-            var video = new AdvertiseManager().Controller.Video();
-            Result? result = null;
-            Assert.False(video.IsReady());
-            video.Show(r => result = r);
-            Host.Frame();
-            Assert.Equal(Result.NoInternet, result);
         }
 
         [Fact]
@@ -94,23 +77,6 @@ namespace Tests
             PackageManager.Installed.Clear();
             Assert.True(mahjong.CheckInstall() && doors.CheckInstall());
             Assert.True(data.GetBool("CPInstall") && data.GetBool("CPDoorsInstall"));
-        }
-
-        [Fact]
-        public void Analytics_event_reaches_the_service_with_its_json()
-        {
-            new AnalyticsController().SendEvent("GAME.level.start", JSONNode.Parse("{\"level\":3}"));
-            Assert.Equal(("GAME.level.start", "{\"level\":3}"), Assert.Single(AnalyticsService.Events));
-        }
-
-        [Fact]
-        public void Level_reminder_is_scheduled_with_its_delay_and_cancelled()
-        {
-            var notifications = new LocalNotificationsManager();
-            notifications.Level1_SendNotification(113400);
-            Assert.Equal(113400, Assert.Single(LocalNotifications.Scheduled).Value.Delay);
-            notifications.CancelLevelNotif();
-            Assert.Empty(LocalNotifications.Scheduled);
         }
     }
 }

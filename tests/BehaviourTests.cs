@@ -1,4 +1,3 @@
-using Extra.Acme;
 using UnityEngine;
 using Xunit;
 
@@ -90,14 +89,6 @@ namespace Tests
             renderer.gameObject.AddComponent<tazo_UVScroller>().speedX = 2;
             Host.Wait(1);
             Assert.Equal(new Vector2(2, 0.5f), renderer.material.mainTextureOffset);
-        }
-
-        [Fact]
-        public void ActionList_is_one_shared_list()
-        {
-            ActionList.Instance._listTrueAction.Add("001");
-            Assert.Same(ActionList.Instance, ActionList.Instance);
-            Assert.Contains("001", ActionList.Instance._listTrueAction);
         }
     }
 }

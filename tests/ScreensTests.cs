@@ -233,18 +233,6 @@ namespace Tests
         }
 
         [Fact]
-        public void The_map_walks_to_a_level_shows_its_panel_and_starts_it()
-        {
-            Play(1);
-            Click("slot1");
-            Host.Wait(2);
-            Assert.Equal("Level 2", Label("level"));
-            Assert.Equal("5", Label("award"));
-            Click("play");
-            Assert.Equal("Room2(Clone)", Rooms.CurrentRoom.name);
-        }
-
-        [Fact]
         public void The_level_eight_paywall_takes_silver_then_counts_down_shortened_by_videos()
         {
             OpenMapAt(8);

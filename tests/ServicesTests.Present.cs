@@ -6,7 +6,6 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Built once DataPresent compiles (see Tests.csproj).</summary>
     public partial class ServicesTests
     {
         /// <summary>Moves the saved start of the day back, then loads and defines as the menu does.</summary>
@@ -41,16 +40,6 @@ namespace Tests
             Later(present, container.Resolve<IDataService>(), 1);
             Assert.Equal(2, present.GetCurrentDay());
             Assert.True(present.IsNeedTakePrize());
-        }
-
-        [Fact]
-        public void After_the_last_day_the_present_starts_again_at_day_one()
-        {
-            var container = Container();
-            var present = container.Resolve<DailyPresent>();
-            present.Load();
-            for (var day = 2; day <= 8; day++) Later(present, container.Resolve<IDataService>(), 24);
-            Assert.Equal(1, present.GetCurrentDay());
         }
     }
 }

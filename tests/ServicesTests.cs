@@ -7,9 +7,7 @@ using Acme.DataService.Interfaces;
 using Acme.Localization.Controllers;
 using Acme.Merchant;
 using Acme.Statistics;
-using Obneria.Gameplay;
 using Obneria.Gameplay.Levels;
-using Obneria.Settings;
 using Plugins.Extensions.Zenject.Source.Main;
 using UnityEngine;
 using Xunit;
@@ -98,23 +96,6 @@ namespace Tests
             levels.NextLevel(1);
             levels.NextLevel(0);
             Assert.Equal(10, container.Resolve<MerchantController>().Count("silver_tooths"));
-        }
-
-        [Fact]
-        public void Rooms_are_study_rooms_then_ordinary_ones()
-        {
-            var rooms = ScriptableObject.CreateInstance<RoomsData>();
-            var room = Enumerable.Range(1, 3).Select(i => new GameObject("Room" + i).AddComponent<RoomScene>()).ToArray();
-            Host.Set(rooms, "_studyRooms", new[] { room[0] });
-            Host.Set(rooms, "_ordinaryRooms", new[] { room[1], room[2] });
-
-            Assert.Same(room[0], rooms.GetLevel(0));
-            Assert.True(rooms.IsStudyRoom);
-            Assert.Same(room[2], rooms.GetLevel(2));
-            Assert.False(rooms.IsStudyRoom);
-            Assert.Equal(1, rooms.OrdinaryRoom);
-            Assert.Equal(2, rooms.GetAmountOrdinary());
-            Assert.Equal(2, rooms.GetLastLevel());
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace UnityEngine
         public string Name { get; }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         private readonly Type _type;
@@ -34,10 +34,8 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) => Invoke(methodName, args);
         public T Call<T>(string methodName, params object[] args) => Convert<T>(Invoke(methodName, args));
         public void CallStatic(string methodName, params object[] args) => Invoke(methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => Convert<T>(Invoke(methodName, args));
         public T Get<T>(string fieldName) => Convert<T>(Read(fieldName));
         public T GetStatic<T>(string fieldName) => Convert<T>(Read(fieldName));
-        public void Dispose() { }
 
         public override string ToString() => Target?.ToString() ?? _type.Name;
 

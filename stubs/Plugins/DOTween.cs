@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InSine, OutSine, InQuad }
+    public enum Ease { InSine, OutSine, InQuad }
 
     public delegate void TweenCallback();
 

@@ -24,7 +24,6 @@ namespace Plugins.Extensions.Zenject.Source.Main
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private readonly Dictionary<Type, object> _instances = new Dictionary<Type, object>();
         private readonly Dictionary<Type, Type> _concretes = new Dictionary<Type, Type>();
-        private readonly HashSet<Type> _building = new HashSet<Type>();
 
         public DiContainer()
         {
@@ -43,25 +42,17 @@ namespace Plugins.Extensions.Zenject.Source.Main
             if (_instances.TryGetValue(type, out var instance)) return instance;
             if (_concretes.TryGetValue(type, out var concrete)) return _instances[type] = Resolve(concrete);
             if (type.IsAbstract || type.IsInterface) throw new InvalidOperationException("Unable to resolve " + type);
-            if (!_building.Add(type)) throw new InvalidOperationException("Circular dependency on " + type);
-            try
-            {
-                if (typeof(Component).IsAssignableFrom(type)) return InstantiateComponentOnNewGameObject(type);
-                var constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public)
-                    .OrderByDescending(c => c.IsDefined(typeof(InjectAttribute)))
-                    .ThenByDescending(c => c.GetParameters().Length).First();
-                var made = constructor.Invoke(constructor.GetParameters().Select(p => Resolve(p.ParameterType)).ToArray());
-                _instances[type] = made;
-                Inject(made);
-                return made;
-            }
-            finally
-            {
-                _building.Remove(type);
-            }
+            if (typeof(Component).IsAssignableFrom(type)) return InstantiateComponentOnNewGameObject(type);
+            var constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public)
+                .OrderByDescending(c => c.IsDefined(typeof(InjectAttribute)))
+                .ThenByDescending(c => c.GetParameters().Length).First();
+            var made = constructor.Invoke(constructor.GetParameters().Select(p => Resolve(p.ParameterType)).ToArray());
+            _instances[type] = made;
+            Inject(made);
+            return made;
         }
 
-        /// <summary>Fills [Inject] fields and properties, then calls [Inject] methods, base class first.</summary>
+        /// <summary>Fills [Inject] fields, then calls [Inject] methods, base class first.</summary>
         public void Inject(object target)
         {
             var chain = new List<Type>();
@@ -70,8 +61,6 @@ namespace Plugins.Extensions.Zenject.Source.Main
             {
                 foreach (var field in type.GetFields(Members).Where(f => f.IsDefined(typeof(InjectAttribute))))
                     field.SetValue(target, Resolve(field.FieldType));
-                foreach (var property in type.GetProperties(Members).Where(p => p.IsDefined(typeof(InjectAttribute))))
-                    property.SetValue(target, Resolve(property.PropertyType));
                 foreach (var method in type.GetMethods(Members).Where(m => m.IsDefined(typeof(InjectAttribute))))
                     method.Invoke(target, method.GetParameters().Select(p => Resolve(p.ParameterType)).ToArray());
             }
@@ -82,8 +71,6 @@ namespace Plugins.Extensions.Zenject.Source.Main
         {
             foreach (var script in gameObject.GetComponentsInChildren<MonoBehaviour>(true)) Inject(script);
         }
-
-        public T InstantiateComponentOnNewGameObject<T>() where T : Component => (T) InstantiateComponentOnNewGameObject(typeof(T));
 
         private Component InstantiateComponentOnNewGameObject(Type type)
         {
@@ -98,7 +85,7 @@ namespace Plugins.Extensions.Zenject.Source.Main
         public GameObject InstantiatePrefab(Object prefab, Transform parent)
         {
             var source = prefab as GameObject ?? ((Component) prefab).gameObject;
-            var clone = Cloner.Instantiate(source, parent, false);
+            var clone = Cloner.Instantiate(source, parent);
             InjectGameObject(clone);
             if (clone.activeInHierarchy) Host.Activated(clone);
             return clone;
@@ -120,7 +107,6 @@ namespace Plugins.Extensions.Zenject.OptionalExtras.Signals
     {
         private readonly List<Action<T1>> _listeners = new List<Action<T1>>();
         public void Listen(Action<T1> listener) => _listeners.Add(listener);
-        public void Unlisten(Action<T1> listener) => _listeners.Remove(listener);
         public void Fire(T1 p1) { foreach (var listener in _listeners.ToList()) listener(p1); }
     }
 
@@ -128,7 +114,6 @@ namespace Plugins.Extensions.Zenject.OptionalExtras.Signals
     {
         private readonly List<Action<T1, T2>> _listeners = new List<Action<T1, T2>>();
         public void Listen(Action<T1, T2> listener) => _listeners.Add(listener);
-        public void Unlisten(Action<T1, T2> listener) => _listeners.Remove(listener);
         public void Fire(T1 p1, T2 p2) { foreach (var listener in _listeners.ToList()) listener(p1, p2); }
     }
 }

@@ -8,7 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public class Sprite : Object { }
-    public class Texture : Object { }
     public class AudioClip : Object { }
 
     public class Material : Object

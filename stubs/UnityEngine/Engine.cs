@@ -12,7 +12,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 
     public static class Debug
@@ -22,13 +21,12 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static bool isPlaying => true;
         /// <summary>The stand-in opens nothing: it logs the address.</summary>
         public static void OpenURL(string url) => Host.Log("open url: " + url);
         public static void Quit() => Host.QuitRequested = true;
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -71,24 +69,24 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Loads from the folder Root (Resources beside the program by default): a TextAsset from
-    /// PATH.json or PATH.txt, a ScriptableObject from PATH.json through JsonUtility, and blank
-    /// placeholder art (Sprite, AudioClip, Texture, Material) for any path.
+    /// Loads from Resources beside the program: a TextAsset from PATH.json, a ScriptableObject
+    /// from PATH.json through JsonUtility, and blank placeholder art (Sprite, AudioClip, Material)
+    /// for any path.
     /// </summary>
     public static class Resources
     {
-        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        private static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object => (T) Load(path, typeof(T));
 
         public static Object Load(string path, Type type)
         {
-            var file = new[] { ".json", ".txt" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
+            var file = Path.Combine(Root, path + ".json");
             if (type == typeof(TextAsset))
-                return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+                return !File.Exists(file) ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
-                if (file == null) return null;
+                if (!File.Exists(file)) return null;
                 var asset = ScriptableObject.CreateInstance(type);
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
                 asset.name = Path.GetFileName(path);

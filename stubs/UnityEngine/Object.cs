@@ -7,14 +7,12 @@ using System.Linq;
 namespace UnityEngine
 {
     [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
+    public enum HideFlags { HideInHierarchy = 1 }
 
     public class Object
     {
         private string _name;
         [NonSerialized] internal bool Destroyed;
-
-        internal Object ShallowCopy() => (Object) MemberwiseClone();
 
         public virtual string name { get => _name; set => _name = value; }
         public HideFlags hideFlags { get; set; }
@@ -29,7 +27,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && Destroyed;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
@@ -49,12 +46,6 @@ namespace UnityEngine
         }
 
         public static void DontDestroyOnLoad(Object target) { }
-
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-            => Cloner.Instantiate(original, parent, true);
-
     }
 
     public class GameObject : Object
@@ -73,7 +64,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => !Destroyed && _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -149,12 +139,11 @@ namespace UnityEngine
         [NonSerialized] internal GameObject Owner;
 
         public GameObject gameObject => Owner;
-        public virtual Transform transform => Owner.transform;
+        public Transform transform => Owner.transform;
         public override string name { get => Owner.name; set => Owner.name = value; }
         public string tag { get => Owner.tag; set => Owner.tag = value; }
 
         public T GetComponent<T>() => Owner.GetComponent<T>();
-        public Component GetComponent(Type type) => Owner.GetComponent(type);
         public T GetComponentInChildren<T>() => Owner.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Owner.GetComponentsInChildren<T>(includeInactive);
     }
@@ -184,7 +173,6 @@ namespace UnityEngine
             Host.Roots.Remove(gameObject);
         }
 
-        public override Transform transform => this;
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
         public Quaternion localRotation { get; set; } = Quaternion.identity;

@@ -94,19 +94,15 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        public static T Instantiate<T>(T original, Transform parent, bool awake) where T : Object
+        public static GameObject Instantiate(GameObject source, Transform parent)
         {
-            if (original is ScriptableObject || !(original is GameObject || original is Component))
-                return (T) original.ShallowCopy();
-            var source = original as GameObject ?? ((Component) (Object) original).gameObject;
             var map = new Dictionary<object, object>();
             var clone = CloneObject(source, map);
             clone.name = source.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
             if (parent != null) clone.transform.Attach(parent);
-            if (awake && clone.activeInHierarchy) Host.Activated(clone);
-            return (T) map[original];
+            return clone;
         }
 
         private static GameObject CloneObject(GameObject source, Dictionary<object, object> map)

@@ -3,11 +3,11 @@ using UnityEngine;
 
 namespace Advertising.AdSDK
 {
-    public class AdSDKNativeProvider : INativeProvider
-    {
-        public AdSDKNativeProvider(AndroidJavaObject proxy)
-        {
-            proxy.Call("initNative");
-        }
-    }
+	public class AdSDKNativeProvider : INativeProvider
+	{
+		public AdSDKNativeProvider(AndroidJavaObject proxy)
+		{
+			proxy.Call("initNative");
+		}
+	}
 }

@@ -1,13 +1,13 @@
 namespace Advertising.Interfaces
 {
-    /// <summary>
-    /// Gives each kind of ad; providers are built once.
-    /// </summary>
-    public interface IAdvertiseController
-    {
-        IAdvertiseProvider Video();
-        IAdvertiseProvider Interstitial();
-        IBannerProvider Banner();
-        INativeProvider Native();
-    }
+	/// <summary>
+	/// Gives each kind of ad; providers are built once.
+	/// </summary>
+	public interface IAdvertiseController
+	{
+		IAdvertiseProvider Video();
+		IAdvertiseProvider Interstitial();
+		IBannerProvider Banner();
+		INativeProvider Native();
+	}
 }

@@ -1,9 +1,9 @@
 namespace Advertising.Interfaces
 {
-    /// <summary>
-    /// A native ad; the game only creates it.
-    /// </summary>
-    public interface INativeProvider
-    {
-    }
+	/// <summary>
+	/// A native ad; the game only creates it.
+	/// </summary>
+	public interface INativeProvider
+	{
+	}
 }
