@@ -1,5 +1,6 @@
 // Stand-in for Unity's serializer: which fields it keeps, what its loader gives a field left null,
-// how Instantiate clones a hierarchy, and JsonUtility (Newtonsoft.Json underneath).
+// how the container's InstantiatePrefab clones a hierarchy, and JsonUtility (Newtonsoft.Json
+// underneath).
 using System;
 using System.Collections;
 using System.Collections.Generic;
