@@ -39,7 +39,7 @@ namespace Tests
 
             var camera = Make<Camera>();
             camera.transform.position = new Vector3(-4, 10, 0);
-            Camera.current = camera;
+            camera.tag = "MainCamera";
             Host.Frame();
             Assert.Equal(Vector3.right * -1, look.transform.forward);
         }

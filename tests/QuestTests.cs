@@ -57,12 +57,17 @@ namespace Tests
             var quests = Start(Database(
                 Quest("last", new QuestConditionEntry { Key = StatisticsManager.LevelCompleted, ValueKey = ValueKey.LastValue, Value = 3 }),
                 Quest("gain", new QuestConditionEntry { Key = StatisticsManager.LevelCompleted, ValueKey = ValueKey.Count, Value = 1 }),
-                Quest("free")));
+                Quest("free"),
+                Quest("other", new QuestConditionEntry { Key = "Other", ValueKey = ValueKey.Count, Value = 1 })));
 
             Assert.Equal(0, quests.Get("last").Conditions[0].Value);
             Assert.Equal(2, quests.Get("gain").Conditions[0].Value);
             Assert.Equal(QuestState.Finished, quests.Get("free").State);
             Assert.Equal(QuestState.Awake, quests.Get("gain").State);
+
+            CompleteLevel(6); // "Other" was never recorded: it counts as 0
+            Assert.Equal(QuestState.Finished, quests.Get("gain").State);
+            Assert.Equal(QuestState.Awake, quests.Get("other").State);
         }
 
         [Fact]

@@ -160,7 +160,7 @@ namespace Tests
             Assert.Equal(0.08f, bulb.color.a, 3); // the second pass, 0.1 s in
             lamp.End();
             Host.Wait(1);
-            Assert.Equal(0.4f, bulb.color.a, 3);
+            Assert.Equal(0.9f, bulb.color.a, 3);
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Faces the current camera on the horizontal plane only, keeping its own height so it never tilts.
+/// Faces the main camera on the horizontal plane only, keeping its own height so it never tilts.
 /// </summary>
 public class LookAtCameraBehaviour : MonoBehaviour {
 
@@ -16,12 +16,12 @@ public class LookAtCameraBehaviour : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-	    // Camera.current can be null outside rendering callbacks. Those frames are skipped.
-	    if (Camera.current == null)
+	    // Without a camera tagged MainCamera the frame is skipped.
+	    if (Camera.main == null)
 	    {
 	        return;
 	    }
 
-		transform.LookAt(new Vector3(Camera.current.transform.position.x, transform.position.y, Camera.current.transform.position.z));
+		transform.LookAt(new Vector3(Camera.main.transform.position.x, transform.position.y, Camera.main.transform.position.z));
 	}
 }

@@ -39,6 +39,8 @@ namespace DG.Tweening
 
         public void Kill() => Running.Remove(this);
 
+        internal static int Kill(UnityEngine.Object target) => Running.RemoveAll(t => ReferenceEquals(t._target, target));
+
         public Tween SetEase(AnimationCurve curve)
         {
             _ease = curve.Evaluate;
@@ -81,6 +83,9 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        /// <summary>Kills the tweens running on the target, without their OnComplete; returns how many.</summary>
+        public static int DOKill(this Component target) => Tween.Kill(target);
+
         public static Tween DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
             var start = target.color;

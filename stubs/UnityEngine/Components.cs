@@ -62,9 +62,6 @@ namespace UnityEngine
         public static Camera main => Host.AllObjects().Where(g => g.activeInHierarchy && g.tag == "MainCamera")
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
-        /// <summary>The camera rendering now; the host sets it while it renders, null otherwise.</summary>
-        public static Camera current { get; set; }
-
         /// <summary>The stand-in's screen is the world plane: a point maps to itself.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }

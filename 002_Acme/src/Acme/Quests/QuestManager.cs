@@ -67,8 +67,6 @@ namespace Acme.Quests
 			var uids = new List<string>();
 			foreach (var quest in _quests)
 			{
-				// Quests already marked Finished still count as complete here and fire Finish
-				// again on each progress event.
 				if (IsComplete(quest))
 				{
 					uids.Add(quest.Uid);
@@ -87,10 +85,11 @@ namespace Acme.Quests
 
 		private bool IsComplete([NotNull] QuestEntry instance)
 		{
+			// Finished and Done quests are not checked again, so Finish fires once.
+			if (instance.State == Finished || instance.State == QuestState.Done) return false;
 			var quest = _db.Get(instance.Uid);
 			// A quest removed from the database counts as complete.
 			if (quest == null) return true;
-			if (instance.State == QuestState.Done) return false;
 			foreach (var condition in quest.Conditions)
 			{
 				var item = instance.Conditions
@@ -100,8 +99,8 @@ namespace Acme.Quests
 				var statistics = _statistic.GetEntry(condition.Key);
 				// Progress is current minus baseline, e.g. current 120, baseline 100 gives 20;
 				// with Value 20 the condition passes.
-				var value = statistics[condition.ValueKey] - item.Value;
-				// A null statistics entry throws here.
+				// A statistic never recorded counts as 0, as in Awake.
+				var value = (statistics?[condition.ValueKey] ?? 0) - item.Value;
 				if (value < condition.Value) return false;
 			}
 
@@ -160,8 +159,9 @@ namespace Acme.Quests
 			var quest = _db.Get(uid);
 			// Rewards are granted before saving, so a crash in between could grant them twice on
 			// replay is not prevented here.
-			foreach (var valuable in quest.Rewards)
-				_merchantInventory.Give(valuable.Product, valuable.Amount);
+			if (quest != null)
+				foreach (var valuable in quest.Rewards)
+					_merchantInventory.Give(valuable.Product, valuable.Amount);
 			Save();
 			_signals.Change.Fire(uid);
 		}

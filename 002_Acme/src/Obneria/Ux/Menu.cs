@@ -155,15 +155,15 @@ namespace Obneria.Ux
         private void OnStartGame()
         {
             string json;
-            // The label is chosen from MaxLevel before SetStartLevel runs. Each label sits on the
-            // opposite branch from the button text set in Listen.
+            // The label is chosen from MaxLevel before SetStartLevel runs, as the button text set
+            // in Listen is.
             if (_roomController.MaxLevel > 1)
             {
-                json = @"{""btn_new"": ""Click New Game""}";
+                json = @"{""btn_new"": ""Click Continue Game""}";
             }
             else
             {
-                json = @"{""btn_new"": ""Click Continue Game""}";
+                json = @"{""btn_new"": ""Click New Game""}";
             }
             // The start level is set before the Game window opens, so the game starts on the right
             // room.

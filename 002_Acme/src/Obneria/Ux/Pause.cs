@@ -76,12 +76,9 @@ namespace Obneria.Ux
             
             D.Log("level", _roomController.CurrentRoomIndex);
 
-            // Loading text shows at once. If no video is ready, it stays on screen because nothing
-            // replaces it.
-            _view.SetSkipText(_localizationManager.Get("Tips", "Loading"));
-            
             if (_banners.Controller.Video().IsReady())
             {
+                _view.SetSkipText(_localizationManager.Get("Tips", "Loading"));
                 _banners.Controller.Video().Show(x => { 
                     ResolveVideo(x);
                 });

@@ -126,12 +126,9 @@ namespace Obneria.Ux
             D.Log("Get Tip");
             AppmetricaSendAction(_currentTip);
 
-            _view.ShowVideoLoading(true);
-            
-            // If no video is ready, the loading indicator stays on until Close or a tip change
-            // hides it.
             if (_adSdk.Controller.Video().IsReady())
             {
+                _view.ShowVideoLoading(true);
                 _adSdk.Controller.Video().Show(x => {
                     ResolveVideo(x);
                 });

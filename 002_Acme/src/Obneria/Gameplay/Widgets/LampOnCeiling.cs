@@ -22,8 +22,7 @@ namespace Obneria.Gameplay.Widgets
         }
 
         /// <summary>
-        /// Restarts itself through _lamp1's OnComplete; _endLamp stops the loop after the current
-        /// pass.
+        /// Restarts itself through _lamp1's OnComplete; _endLamp stops the loop.
         /// </summary>
         private void ShowLamps()
         {
@@ -42,9 +41,12 @@ namespace Obneria.Gameplay.Widgets
 
         public void End()
         {       
-            _lamp2.color = new Color(1, 0.9f, 0.5f, 0.9f);
+            // The running tweens are killed, so they neither overwrite these colours nor restart
+            // the loop.
+            _lamp1.DOKill();
+            _lamp2.DOKill();
+            _lamp1.color = new Color(1, 0.9f, 0.5f, 0.9f);
             _lamp2.color = new Color(1, 0.9f, 0.5f, 0.1f);
-            // Running tweens are not killed; the loop ends after the current pass completes.
             _endLamp = true;
         }
     }

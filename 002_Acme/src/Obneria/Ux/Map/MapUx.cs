@@ -462,9 +462,9 @@ namespace Obneria.Ux.Map
 
         private void OnShowVideo()
         {
-            SetTextVideoLoading(true);
             if (_adSdk.Controller.Video().IsReady())
             {
+                SetTextVideoLoading(true);
                 _adSdk.Controller.Video().Show(x =>
                 {
                     ResolveVideo(x);
