@@ -102,7 +102,7 @@ namespace Tests
         public void Every_text_the_code_asks_for_is_there_and_a_missing_one_gives_its_key()
         {
             var localization = Container().Resolve<LocalizationManager>();
-            var keys = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "../../../../002_Acme/src"), "*.cs", SearchOption.AllDirectories)
+            var keys = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "../../../../src"), "*.cs", SearchOption.AllDirectories)
                 .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Get\(""(\w+)"",\s*""(\w+)""\)|GetByKey\(""([\w.]+)""\)"))
                 .Select(m => m.Groups[3].Success ? m.Groups[3].Value : m.Groups[1].Value + "." + m.Groups[2].Value)
                 .Concat(from room in new[] { 1, 2, 3 } from tip in new[] { 1, 2, 3 } select $"Hint.Room{room}_{tip}")
