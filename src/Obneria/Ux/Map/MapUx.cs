@@ -745,7 +745,7 @@ namespace Obneria.Ux.Map
             // Ticks are turned into seconds (10,000,000 ticks per second) and subtracted from
             // TimeForReady minutes. Example: a 5-minute wait with 100 s elapsed leaves 200. The
             // result can go negative, and Tick treats any value <= 0 as ready.
-            long sec = (DateTime.Now.Ticks - _levelsController.GetStartTimePaywall(_level)) / 10000000;
+            long sec = (DateTime.Now.Ticks - _levelsController.GetStartTimePaywall(_level)) / TimeSpan.TicksPerSecond;
             return _levelsController.GetPaywallSettings(_level).TimeForReady * 60 - sec;
         }
     }
