@@ -9,7 +9,7 @@ using UnityEngine;
 public class CrossPromoManagerDoors2
 {
     private readonly IDataService _data;
-    private string MAJONG_ID = "com.example.doors2";
+    private string DOORS_ID = "com.example.doors2";
 
 
     public CrossPromoManagerDoors2(IDataService data)
@@ -34,7 +34,7 @@ public class CrossPromoManagerDoors2
         {
             // getLaunchIntentForPackage returns null when the package is absent or has no launcher
             // activity; an exception is logged and treated the same way.
-            launchIntent = manager.Call<AndroidJavaObject>("getLaunchIntentForPackage", MAJONG_ID);
+            launchIntent = manager.Call<AndroidJavaObject>("getLaunchIntentForPackage", DOORS_ID);
         }
         catch (Exception ex)
         {

@@ -185,9 +185,9 @@ namespace Obneria.Gameplay
         /// </summary>
         public void SendPushLevel(int index)
         {
-            const int day = 17;
+            const int hour = 17;
 
-            TimeSpan time_day = new TimeSpan(day, 00, 0);
+            TimeSpan time_day = new TimeSpan(hour, 00, 0);
 
             TimeSpan hours_day = new TimeSpan(24, 0, 0);
             TimeSpan time_hour = new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);

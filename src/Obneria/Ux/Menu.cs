@@ -55,7 +55,7 @@ namespace Obneria.Ux
             LocalizationManager localizationManager,
             RoomController roomController,
             MerchantInventory inventory, 
-            LevelsController _levelsController,
+            LevelsController levelsController,
             IDataService dataService,
             QuestManager questManager, 
             DailyPresent dailyPresent,
@@ -69,7 +69,7 @@ namespace Obneria.Ux
             _localizationManager = localizationManager;
             _roomController = roomController;
             _inventory = inventory;
-            this._levelsController = _levelsController;
+            _levelsController = levelsController;
             _dataService = dataService;
             _questManager = questManager;
             _dailyPresent = dailyPresent;
